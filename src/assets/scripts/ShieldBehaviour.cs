@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ShieldBehaviour : MonoBehaviour {
+
+	public TextMesh timerText;
+
+	public float duration;
+	private float timer;
+
+	public GameObject gameController;
+
+	public ShieldBehaviour () {
+	}
+
+	public virtual void Update () {
+		if (timer > 1) {
+			timer -= Time.deltaTime;
+			timerText.text = Mathf.FloorToInt (timer).ToString ();
+		}
+
+		if ((timerText as TextMesh).active && timer < 1) {
+			(gameController.GetComponent (typeof(GameSession)) as GameSession).SetShield (false);
+		}
+	}
+
+	public virtual void EnableShield () {
+		timer = duration;
+
+		(timerText as TextMesh).active = true;
+
+		Color v4 = gameObject.renderer.material.color;
+		v4.a = 1;
+		(gameObject.renderer.material as Material).color = v4;
+	}
+
+	public virtual void DisableShield () {
+		(timerText as TextMesh).active = false;
+
+		Color v5 = gameObject.renderer.material.color;
+		v5.a = 0;
+		(gameObject.renderer.material as Material).color = v5;
+
+		timer = 1;
+	}
+}
