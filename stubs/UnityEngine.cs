@@ -45,7 +45,7 @@ namespace UnityEngine {
 			transform = AddComponent<Transform> ();
 		}
 
-		public virtual bool live {
+		internal bool live {
 			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.live); }
 		}
 
