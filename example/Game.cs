@@ -66,8 +66,8 @@ public static class Game {
 		return Add (name, radio, 0, 0, 1, false).AddComponent<AudioSource> ();
 	}
 
-	static GameObject Prefab (string name, float size) {
-		GameObject o = Add (name, null, 0, 0, size);
+	static GameObject Prefab (string name, float size, bool visible = true) {
+		GameObject o = Add (name, null, 0, 0, size, visible);
 		o.active = false;
 		return o;
 	}
@@ -93,7 +93,7 @@ public static class Game {
 		radioBehaviour.bubblePop = Sound ("BubblePop");
 		Add ("AnalyticsManager", null, 0, 0, 1, false).AddComponent<AnalyticsManager> ();
 
-		GameObject popEffect = Prefab ("PopEffect", 9);
+		GameObject popEffect = Prefab ("PopEffect", 9, false);
 		GameObject hitText = Prefab ("HitText", 1);
 		hitText.AddComponent<TextMesh> ();
 		hitText.AddComponent<HitMessageBehaviour> ();
