@@ -35,8 +35,8 @@ public static class Game {
 		Console.WriteLine ("screen:");
 		foreach (GameObject o in Engine.Live ()) {
 			Renderer r = o.renderer;
-			TextMesh t = o.GetComponent (typeof(TextMesh)) as TextMesh;
 			if (r != null && r.enabled) {
+				TextMesh t = o.GetComponent (typeof(TextMesh)) as TextMesh;
 				Console.WriteLine ("  {0} at {1:0.#} {2:0.#} size {3:0.#}{4}{5}", o.name, o.transform.position.x, o.transform.position.y, o.transform.localScale.x,
 					t == null ? "" : " \"" + t.text.Replace ("\n", " ") + "\"", r.material.color.a < 1 ? " alpha " + r.material.color.a.ToString ("0.##") : "");
 			}
