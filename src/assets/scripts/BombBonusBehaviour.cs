@@ -17,7 +17,7 @@ public class BombBonusBehaviour : MonoBehaviour {
 		GameObject gameController = GameObject.Find ("GameController");
 		gameController.SendMessage ("BonusObjectClicked");
 
-		if ((gameController.GetComponent (typeof(GameSession)) as GameSession).ShieldIsOn (  )) {
+		if ((gameController.GetComponent (typeof(GameSession)) as GameSession).ShieldIsOn ()) {
 			(gameObject.GetComponent (typeof(HitMessage)) as HitMessage).playHitMessage ("+5");
 			gameController.SendMessage ("AddPoints", 5);
 		} else {

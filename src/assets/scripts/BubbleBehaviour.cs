@@ -29,11 +29,11 @@ public class BubbleBehaviour : MonoBehaviour {
 		velocity += 0.004f;
 
 		if (gameObject.transform.position.y < 10) {
-			(GameObject.Find ("BubbleSpawner") as GameObject).SendMessage ("LowerBubbleCount");
+			GameObject.Find ("BubbleSpawner").SendMessage ("LowerBubbleCount");
 			Destroy (gameObject);
 
-			Instantiate (popEffect, transform.position, Quaternion.Euler (0, 0, (0)));
-			(GameObject.Find ("GameController") as GameObject).SendMessage ("EndGame");
+			Instantiate (popEffect, transform.position, Quaternion.Euler (0, 0, 0));
+			GameObject.Find ("GameController").SendMessage ("EndGame");
 		}
 	}
 
@@ -45,9 +45,9 @@ public class BubbleBehaviour : MonoBehaviour {
 			velocity = 0;
 			gameObject.transform.localScale = new Vector3(9, 0.1f, 9);
 		} else {
-			(GameObject.Find ("BubbleSpawner") as GameObject).SendMessage ("LowerBubbleCount");
+			GameObject.Find ("BubbleSpawner").SendMessage ("LowerBubbleCount");
 
-			Instantiate (popEffect, transform.position, Quaternion.Euler (0, 0, (0)));
+			Instantiate (popEffect, transform.position, Quaternion.Euler (0, 0, 0));
 			Destroy (gameObject);
 		}
 	}

@@ -85,7 +85,7 @@ public class GameSession : MonoBehaviour {
 		float startHeight = 25 + Random.value * (35 - 25);
 
 		GameObject bonusObjectCopy = null;
-		bonusObjectCopy = (GameObject)(Instantiate (bonusObject, new Vector3(-15, startHeight, 0), Quaternion.Euler (0, 0, 0)));
+		bonusObjectCopy = (GameObject)Instantiate (bonusObject, new Vector3(-15, startHeight, 0), Quaternion.Euler (0, 0, 0));
 	}
 
 	public virtual void InitGame () {
@@ -94,10 +94,10 @@ public class GameSession : MonoBehaviour {
 		score = 0;
 		ResetNextBonus ();
 		bonusSpawnOdds = 0;
-		scoreText.text = (score.ToString ());
+		scoreText.text = score.ToString ();
 
 		if (musicOn)
-			(Camera.main.audio as AudioSource).Play ();
+			Camera.main.audio.Play ();
 
 		timer = 0;
 		bonusObjectsSpawned = 0;
@@ -109,7 +109,7 @@ public class GameSession : MonoBehaviour {
 			SendEndGameAnalytics ();
 
 			if (musicOn) {
-				(Camera.main.audio as AudioSource).Stop ();
+				Camera.main.audio.Stop ();
 			}
 
 			if (score > highScore) {
@@ -146,13 +146,13 @@ public class GameSession : MonoBehaviour {
 		Collider2D hit = Physics2D.OverlapPoint (touchPos);
 
 		if (hit) {
-			(hit.transform.gameObject as GameObject).SendMessage ("Clicked", SendMessageOptions.DontRequireReceiver);
+			hit.transform.gameObject.SendMessage ("Clicked", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
 	public virtual void AddPoints (int points) {
 		score += points;
-		scoreText.text = (score.ToString ());
+		scoreText.text = score.ToString ();
 	}
 
 	public virtual void BonusObjectClicked () {

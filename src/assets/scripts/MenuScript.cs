@@ -26,7 +26,7 @@ public class MenuScript : MonoBehaviour {
 		startScreen.renderer.enabled = !Boo.Lang.Runtime.RuntimeServices.ToBool (isEndGame);
 
 		highScoreText.text = "HighScore:\n" + score.ToString ();
-		newText.renderer.enabled = (bool)(Boo.Lang.Runtime.RuntimeServices.UnboxBoolean (isHighscore));
+		newText.renderer.enabled = Boo.Lang.Runtime.RuntimeServices.UnboxBoolean (isHighscore);
 		menu.active = true;
 	}
 

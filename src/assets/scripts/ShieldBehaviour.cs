@@ -20,7 +20,7 @@ public class ShieldBehaviour : MonoBehaviour {
 			timerText.text = Mathf.FloorToInt (timer).ToString ();
 		}
 
-		if ((timerText as TextMesh).active && timer < 1) {
+		if (timerText.active && timer < 1) {
 			(gameController.GetComponent (typeof(GameSession)) as GameSession).SetShield (false);
 		}
 	}
@@ -28,19 +28,19 @@ public class ShieldBehaviour : MonoBehaviour {
 	public virtual void EnableShield () {
 		timer = duration;
 
-		(timerText as TextMesh).active = true;
+		timerText.active = true;
 
 		Color v4 = gameObject.renderer.material.color;
 		v4.a = 1;
-		(gameObject.renderer.material as Material).color = v4;
+		gameObject.renderer.material.color = v4;
 	}
 
 	public virtual void DisableShield () {
-		(timerText as TextMesh).active = false;
+		timerText.active = false;
 
 		Color v5 = gameObject.renderer.material.color;
 		v5.a = 0;
-		(gameObject.renderer.material as Material).color = v5;
+		gameObject.renderer.material.color = v5;
 
 		timer = 1;
 	}
