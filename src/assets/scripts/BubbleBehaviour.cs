@@ -20,10 +20,8 @@ public class BubbleBehaviour : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-		double tmp = gameObject.transform.position.y - velocity;
-
 		Vector3 v3 = gameObject.transform.position;
-		v3.y = (float)tmp;
+		v3.y = (float)(v3.y - velocity);
 		gameObject.transform.position = v3;
 
 		velocity += 0.004f;

@@ -46,8 +46,7 @@ public class BubbleSpawner : MonoBehaviour {
 		float startHeight = 110 + Random.value * (140 - 110);
 		float randomX = 10 + Random.value * (52 - 10);
 
-		GameObject bubbleCopy = null;
-		bubbleCopy = (GameObject)Instantiate (bubble, new Vector3(randomX, startHeight, 0), Quaternion.Euler (90, 0, 180));
+		GameObject bubbleCopy = (GameObject)Instantiate (bubble, new Vector3(randomX, startHeight, 0), Quaternion.Euler (90, 0, 180));
 
 		int size = 9;
 		if (Random.value > 0.7f)

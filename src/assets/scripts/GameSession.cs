@@ -84,8 +84,7 @@ public class GameSession : MonoBehaviour {
 
 		float startHeight = 25 + Random.value * (35 - 25);
 
-		GameObject bonusObjectCopy = null;
-		bonusObjectCopy = (GameObject)Instantiate (bonusObject, new Vector3(-15, startHeight, 0), Quaternion.Euler (0, 0, 0));
+		Instantiate (bonusObject, new Vector3(-15, startHeight, 0), Quaternion.Euler (0, 0, 0));
 	}
 
 	public virtual void InitGame () {
@@ -141,9 +140,8 @@ public class GameSession : MonoBehaviour {
 
 	public virtual void checkTouch (object pos) {
 		Vector2 worldPoint = Camera.main.ScreenToWorldPoint (((Vector3)(pos)));
-		Vector2 touchPos = new Vector2(worldPoint.x, worldPoint.y);
 
-		Collider2D hit = Physics2D.OverlapPoint (touchPos);
+		Collider2D hit = Physics2D.OverlapPoint (worldPoint);
 
 		if (hit) {
 			hit.transform.gameObject.SendMessage ("Clicked", SendMessageOptions.DontRequireReceiver);

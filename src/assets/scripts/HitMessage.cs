@@ -11,8 +11,7 @@ public class HitMessage : MonoBehaviour {
 	}
 
 	public virtual void playHitMessage (object message) {
-		GameObject xx = null;
-		xx = (GameObject)Instantiate (prefabText, new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.5f), Quaternion.Euler (0, 0, 0));
+		GameObject xx = (GameObject)Instantiate (prefabText, new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.5f), Quaternion.Euler (0, 0, 0));
 
 		object text = message;
 		if (!(text is string))

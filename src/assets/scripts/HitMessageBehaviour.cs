@@ -25,16 +25,10 @@ public class HitMessageBehaviour : MonoBehaviour {
 		colour.a -= 0.01f;
 		gameObject.renderer.material.color = colour;
 
-		double tmpx = transform.position.x + xDirection * velocity;
 		Vector3 v3tmp = transform.position;
-		v3tmp.x = (float)tmpx;
+		v3tmp.x = (float)(v3tmp.x + xDirection * velocity);
+		v3tmp.y = (float)(v3tmp.y + yDirection * velocity);
 
 		transform.position = v3tmp;
-
-		double tmpy = transform.position.y + yDirection * velocity;
-		Vector3 v3tmp2 = transform.position;
-		v3tmp2.y = (float)tmpy;
-
-		transform.position = v3tmp2;
 	}
 }

@@ -10,10 +10,8 @@ public class ShieldBonusBehaviour : MonoBehaviour {
 	}
 
 	public virtual void Update () {
-		double tmpx = gameObject.transform.position.x + velocity;
-
 		Vector3 v3 = gameObject.transform.position;
-		v3.x = (float)tmpx;
+		v3.x = (float)(v3.x + velocity);
 		gameObject.transform.position = v3;
 
 		if (gameObject.transform.position.x >= 200) {
