@@ -11,12 +11,12 @@ public class HitMessage : MonoBehaviour {
 	}
 
 	public virtual void playHitMessage (object message) {
-		GameObject xx = (GameObject)Instantiate (prefabText, new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.5f), Quaternion.Euler (0, 0, 0));
+		GameObject hitText = (GameObject)Instantiate (prefabText, new Vector3(transform.position.x, transform.position.y, transform.position.z - 0.5f), Quaternion.Euler (0, 0, 0));
 
 		object text = message;
 		if (!(text is string))
 			text = RuntimeServices.Coerce (text, typeof(string));
-		(xx.GetComponent (typeof(TextMesh)) as TextMesh).text = (string)text;
-		Destroy (xx, 1f);
+		(hitText.GetComponent (typeof(TextMesh)) as TextMesh).text = (string)text;
+		Destroy (hitText, 1f);
 	}
 }

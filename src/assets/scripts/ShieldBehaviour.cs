@@ -30,17 +30,17 @@ public class ShieldBehaviour : MonoBehaviour {
 
 		timerText.active = true;
 
-		Color v4 = gameObject.renderer.material.color;
-		v4.a = 1;
-		gameObject.renderer.material.color = v4;
+		Color colour = gameObject.renderer.material.color;
+		colour.a = 1;
+		gameObject.renderer.material.color = colour;
 	}
 
 	public virtual void DisableShield () {
 		timerText.active = false;
 
-		Color v5 = gameObject.renderer.material.color;
-		v5.a = 0;
-		gameObject.renderer.material.color = v5;
+		Color colour = gameObject.renderer.material.color;
+		colour.a = 0;
+		gameObject.renderer.material.color = colour;
 
 		timer = 1;
 	}
