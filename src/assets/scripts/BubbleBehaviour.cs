@@ -39,7 +39,7 @@ public class BubbleBehaviour : MonoBehaviour {
 		gameController.SendMessage ("AddPoints", 1);
 		radio.SendMessage ("BubblePop");
 		(gameObject.GetComponent (typeof(HitMessage)) as HitMessage).playHitMessage ("+1");
-		if (!(gameObject.transform.localScale.x < 10)) {
+		if (gameObject.transform.localScale.x >= 10) {
 			velocity = 0;
 			gameObject.transform.localScale = new Vector3(9, 0.1f, 9);
 		} else {

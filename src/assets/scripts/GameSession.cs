@@ -139,7 +139,7 @@ public class GameSession : MonoBehaviour {
 	}
 
 	public virtual void checkTouch (object pos) {
-		Vector2 worldPoint = Camera.main.ScreenToWorldPoint (((Vector3)(pos)));
+		Vector2 worldPoint = Camera.main.ScreenToWorldPoint ((Vector3)pos);
 
 		Collider2D hit = Physics2D.OverlapPoint (worldPoint);
 
